@@ -9,6 +9,7 @@ public class GameProgress : MonoBehaviour {
 	protected int gemsCollected;
 	protected List<Coin> coins;
 	protected List<int> collectedGemIds;
+	protected List<int> collectedChestIds;
 
 	public int bulletClip = 2;
 
@@ -37,6 +38,7 @@ public class GameProgress : MonoBehaviour {
 		instance = this;
 		coins = new List<Coin>();
 		collectedGemIds = new List<int>();
+		collectedChestIds = new List<int>();
 	}
 
 	public void CollectCoin(Coin coin) {
@@ -53,7 +55,9 @@ public class GameProgress : MonoBehaviour {
 
 
 	public void CollectChest(Chest chest) {
-
+		if (!collectedChestIds.Contains(chest.chestId)) {
+			collectedChestIds.Add(chest.chestId);
+		}
 	}
 
 	public void RegisterCoin(Coin coin) {
