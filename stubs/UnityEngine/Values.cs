@@ -22,7 +22,6 @@ namespace UnityEngine {
 		public Vector3(float x, float y, float z = 0f) { this.x = x; this.y = y; this.z = z; }
 		public static Vector3 zero => new Vector3(0f, 0f, 0f);
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-		public override string ToString() => $"({this.x:0.#}, {this.y:0.#}, {this.z:0.#})";
 	}
 
 	public static class Mathf {
