@@ -119,6 +119,11 @@ public class JobTests {
 		Assert.True(this.level.snake.GetComponent<Collider2D>().enabled && this.level.snake.GetComponent<Renderer>().enabled);
 		Assert.Contains("Respawn", this.level.snake.GetComponent<Animator>().triggers);
 		Assert.Contains("respawn: snake", log);
+		Level.Build().Play("l", "f", "120.");
+		var reloaded = Level.Build();
+		var start = this.output.ToString().Length;
+		reloaded.Play("250r");
+		Assert.DoesNotContain("respawn: snake", this.output.ToString().Substring(start));
 	}
 
 	[Fact]

@@ -11,6 +11,10 @@ public class LevelScreen : MonoBehaviour {
 		this.enemies = new List<Damager>();
 	}
 
+	void OnDestroy() {
+		CameraFollow.ScreenChange -= OnScreenChange;
+	}
+
 	public void RegisterEnemy(Damager enemy) {
 		if (!this.enemies.Contains(enemy)) {
 			this.enemies.Add(enemy);
