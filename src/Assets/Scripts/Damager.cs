@@ -80,7 +80,7 @@ public class Damager : MonoBehaviour {
 	protected void FindParentLevel() {
 		if (this.isVulnerable) {
 			Debug.Log("finding new parent for " + this.gameObject.name);
-			this.myLevel = (LevelScreen) this.gameObject.GetComponentInParent<LevelScreen>();
+			this.myLevel = this.gameObject.GetComponentInParent<LevelScreen>();
 		}
 	}
 }

@@ -20,14 +20,12 @@ public class Chest : Collectible
         base.DoCollect(player);
         this.playerRef = player;
         if (this.holdsGem) {
-            this.content = Object.Instantiate(this.gemPrefab) as GameObject;
-            Gem gembeh = this.content.GetComponent<Gem>();
-            gembeh.gemId = this.contentId;
+            this.content = Object.Instantiate(this.gemPrefab);
+            this.content.GetComponent<Gem>().gemId = this.contentId;
         }
         else {
-            this.content = Object.Instantiate(this.coinPrefab) as GameObject;
-            Coin coinbeh = this.content.GetComponent<Coin>();
-            coinbeh.coinId = this.contentId;
+            this.content = Object.Instantiate(this.coinPrefab);
+            this.content.GetComponent<Coin>().coinId = this.contentId;
         }
         this.content.transform.position = this.transform.position + new Vector3(0, 12, 0);
         this.content.GetComponent<SpriteRenderer>().sortingOrder = 1;

@@ -148,7 +148,7 @@ public class PlayerControl : MonoBehaviour {
 			if (this.gameStats.Bullets > 0)
 			{
 				this.gameStats.Bullets--;
-				var shot = Instantiate(bulletShot) as GameObject;
+				var shot = Instantiate(bulletShot);
 				shot.transform.position = this.transform.position + (this.facingRight ? new Vector3(14, -1.5f, 0) : new Vector3(-14, -1.5f, 0));
 				shot.GetComponent<Rigidbody2D>().AddForce(Vector2.right * this.bulletSpeed * (this.facingRight ? 1 : -1) , ForceMode2D.Impulse);
 				if (!this.facingRight) {

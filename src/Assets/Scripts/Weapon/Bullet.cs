@@ -25,7 +25,7 @@ public class Bullet : MonoBehaviour
 		this.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
 		Object.Destroy(this.gameObject, this.audioSrc.clip.length + 0.1f);
 		this.audioSrc.Play();
-		var impact = Object.Instantiate(this.impactPrefab, this.transform) as GameObject;
+		var impact = Object.Instantiate(this.impactPrefab, this.transform);
 		Object.Destroy(impact, this.impactLife);
 	}
 
