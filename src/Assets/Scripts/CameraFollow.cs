@@ -38,8 +38,8 @@ public class CameraFollow : MonoBehaviour {
 
 	void TrackPlayer()
 	{
-		this.targetX = NegativeFloatDiv(this.playerFollow.transform.position.x + this.screenX / 2, this.screenX) * this.screenX;
-		this.targetY = NegativeFloatDiv(this.playerFollow.transform.position.y + this.screenY/2, this.screenY) * this.screenY;
+		this.targetX = NegativeFloatDiv(this.playerFollow.position.x + this.screenX / 2, this.screenX) * this.screenX;
+		this.targetY = NegativeFloatDiv(this.playerFollow.position.y + this.screenY/2, this.screenY) * this.screenY;
 		if (Mathf.Abs(this.targetX - this.transform.position.x) > 0.1f || Mathf.Abs(this.targetY - this.transform.position.y) > 0.1f) {
 			StartCoroutine(this.TransitionCamera());
 		}

@@ -6,8 +6,7 @@ public class Coin : Collectible {
 
 	// Use this for initialization
 	void Start () {
-		GameProgress gameProgress = GameProgress.Instance;
-		gameProgress.RegisterCoin(this);
+		GameProgress.Instance.RegisterCoin(this);
 	}
 
 	void OnValidate() {

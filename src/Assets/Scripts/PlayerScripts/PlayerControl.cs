@@ -72,7 +72,7 @@ public class PlayerControl : MonoBehaviour {
 		}
 
 
-		if (Input.GetButtonDown("Jump") && this.grounded != false) {
+		if (Input.GetButtonDown("Jump") && this.grounded) {
 			this.jump = true;
 		}
 		if (Input.GetButtonDown("Fire1")) {
